@@ -375,7 +375,7 @@ public class AreaManager : MonoBehaviour
         node.DeSelect();
 
         //if level is regular level
-        if (node.type == LevelNodeType.regular)
+        if (node.type == Level.LevelType.Casual)
         {
             SendNodeToCorrectLevelManager(node);
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SQLite4Unity3d;
+using SQLite;
 
 public class OptionsInt
 {
