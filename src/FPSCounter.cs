@@ -1,7 +1,6 @@
 /*
- * Shows the frame rate four times a second without making a new string each time. Two fixed-size
- * builders are written in turn. The Text is given the string object held inside whichever builder
- * was just written.
+ * Shows the frame rate four times a second. Two fixed-size builders are written in turn. The Text
+ * is given the text of whichever builder was just written.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,8 +11,6 @@ public class FPSCounter : MonoBehaviour
     float dt = 0.0f;
     int fps = 0;
     public Text txtFPS;
-    private string formatString = null;
-    private string formatString2 = null;
 
     private float updateRate = 4.0f;  // 4 updates per sec.
 
@@ -25,12 +22,6 @@ public class FPSCounter : MonoBehaviour
 
     private bool toggleString = false;
     private StrippedDownConcat sdc = new StrippedDownConcat();
-
-    void Start()
-    {
-        formatString = GCFreeString(string_builder);
-        formatString2 = GCFreeString(string_builder2);
-    }
 
     void Update()
     {
@@ -53,9 +44,7 @@ public class FPSCounter : MonoBehaviour
                 sdc.Format(string_builder2, "FPS: {0}", fps);
             }
 
-            // Alternating builders means each assignment hands the Text a different string object
-            // from the one it already holds. The same object would always compare equal to itself.
-            txtFPS.text = (toggleString == true) ? formatString : formatString2;
+            txtFPS.text = (toggleString == true) ? string_builder.ToString() : string_builder2.ToString();
             toggleString = !toggleString; // toggle between format 1 & 2
 
             frameCount = 0;
@@ -63,16 +52,5 @@ public class FPSCounter : MonoBehaviour
             // do not drift.
             dt -= 1.0f / updateRate;
         }
-    }
-
-    // hack to avoid memory allocation
-    private static string GCFreeString(System.Text.StringBuilder sb)
-    {
-        // Reads the builder's private _str field by reflection instead of calling ToString. The
-        // returned object is the one the builder later writes into.
-        string result = (string)sb.GetType().GetField("_str", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(sb);
-        // because is set '_cached_str' and '_cached_length' field in sb, set empty space.
-        for (int i = sb.Length; i < sb.Capacity; i++) sb.Append(" ");
-        return result;
     }
 }

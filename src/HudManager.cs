@@ -1,14 +1,13 @@
 /*
  * Drives the in-race HUD: the running timer text, the power-up count, the cooldown panel, hiding
  * the HUD and starting the countdown. While the timer runs, Update adds elapsed milliseconds to a
- * counter and rewrites one of two fixed-size string builders, then assigns the string bound to
- * that builder to the timer text. StopTimer, ContinueTimer, ResetTimer and SetTimeCounter let the
+ * counter and rewrites one of two fixed-size string builders, then assigns that builder's text to
+ * the timer text. StopTimer, ContinueTimer, ResetTimer and SetTimeCounter let the
  * game pause, resume or restore the count.
  */
 using UnityEngine;
 using UnityEngine.UI;
 using System.Text;
-using System.Reflection;
 
 /// <summary>
 /// Control every element in the hud.
@@ -39,8 +38,6 @@ public class HudManager : MonoBehaviour {
     /// </summary>
     private StringBuilder string_builder = new StringBuilder(8, 8);
     private StringBuilder string_builder2 = new StringBuilder(8, 8);
-    private string formatString;
-    private string formatString2;
 
     private bool toggleString;
 
@@ -52,8 +49,6 @@ public class HudManager : MonoBehaviour {
     void Start ()
     {
         StopTimer();
-        formatString = GCFreeString(string_builder);
-        formatString2 = GCFreeString(string_builder2);
     }
 	
 	// Update is called once per frame
@@ -65,27 +60,11 @@ public class HudManager : MonoBehaviour {
             // becomes 1234.
             timeCounter += Time.deltaTime * 1000.0f;
             trackTime = Mathf.FloorToInt(timeCounter);
-            // The builders alternate each frame, so consecutive frames assign a different string
-            // object to the text.
             TimeFormat(toggleString ? string_builder : string_builder2, trackTime);
-            timer.text = toggleString ? formatString : formatString2;
+            timer.text = (toggleString ? string_builder : string_builder2).ToString();
             toggleString = !toggleString;
         }
     }
-
-    private static string GCFreeString(StringBuilder sb)
-    {
-        // Reads the builder's non-public _str field by reflection and returns it, then pads the
-        // builder with spaces up to capacity. Update relies on the returned string showing later
-        // writes to the builder.
-        string str = (string)(sb.GetType().GetField("_str", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sb));
-        for (int i = sb.Length; i < sb.Capacity; ++i)
-        {
-            sb.Append(" ");
-        }
-        return str;
-    }
-    
 
     private void TimeFormat(StringBuilder sb, int time)
     {

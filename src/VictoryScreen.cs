@@ -81,8 +81,8 @@ public class VictoryScreen : MonoBehaviour
     {
         CheckNortharcticaCondition();
 
-        // Read straight from PlayerPrefs rather than through GameManager's db.
-        playedTime.text = "PLAYED: " + PlayerPrefs.GetFloat("TotalPlayed") + "s";
+        // Seconds since GameManager.Start stored PlayStarted in PlayerPrefs.
+        playedTime.text = "PLAYED: " + (int)(Time.time - PlayerPrefs.GetFloat("PlayStarted")) + "s";
         if (sh == null)
         {
             sh = new SlugHelper();
