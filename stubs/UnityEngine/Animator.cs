@@ -49,6 +49,7 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             LastTrigger = name;
+            if (!Running) return;
             if (!triggers.Contains(name)) triggers.Add(name);
             if (!triggered.Contains(this)) triggered.Add(this);
         }
@@ -75,7 +76,7 @@ namespace UnityEngine
             if (clip != null) Enter(clip);
         }
 
-        // Unity resets an animator when it is disabled or its object deactivated.
+        // Unity resets an animator when it is disabled or its object deactivated (and ignores triggers meanwhile).
         void OnDisable()
         {
             triggers.Clear();

@@ -112,8 +112,8 @@ namespace UnityEngine
         {
             foreach (Physics2D.Pair p in Physics2D.contacts.Keys)
             {
-                Collider2D other = p.a == this ? p.b : (p.b == this ? p.a : null);
-                if ((object)other != null && other != null && (layerMask & (1 << other.gameObject.layer)) != 0) return true;
+                Collider2D other = (object)p.a == this ? p.b : ((object)p.b == this ? p.a : null);
+                if (other != null && (layerMask & (1 << other.gameObject.layer)) != 0) return true;
             }
             return false;
         }
@@ -162,20 +162,17 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] names = new string[32];
-
-        static LayerMask()
+        // The project's layer table.
+        static readonly Dictionary<string, int> layers = new Dictionary<string, int>
         {
-            names[0] = "Default";
-            names[1] = "TransparentFX";
-            names[2] = "Ignore Raycast";
-            names[4] = "Water";
-            names[5] = "UI";
-            names[8] = "Wall";
-            names[9] = "SecretWall";
-        }
+            { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }, { "Wall", 8 }, { "SecretWall", 9 }
+        };
 
-        public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
+        public static int NameToLayer(string layerName)
+        {
+            int layer;
+            return layers.TryGetValue(layerName, out layer) ? layer : -1;
+        }
     }
 
     public static class Physics2D
