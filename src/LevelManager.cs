@@ -83,7 +83,7 @@ public class LevelManager : MonoBehaviour {
 		}
 		if(firstLevel.GetLevelValue() != 0){
 			firstLevel.SetCursorToPointMe();
-			GameManager.manager.SetCurrentLevel(firstLevel);
+			firstLevel.InitializeManagerLevelData();
 		}
 	}
 
