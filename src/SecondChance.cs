@@ -68,7 +68,7 @@ public class SecondChance : SpecialSkill
             skillCoolDownTimer = originalSkillCoolDownTimer;
 
 
-            _rawLerp += Time.deltaTime * turningRate;
+            _rawLerp += Time.unscaledDeltaTime * turningRate;
 
 
             float lerp = Mathf.Min(_rawLerp, 1.0f);
