@@ -23,6 +23,7 @@ namespace UnityEngine
         static readonly List<Coroutine> routines = new List<Coroutine>();
         internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly HashSet<Renderer> seen = new HashSet<Renderer>(ReferenceEqualityComparer.Instance);
         static int assetDepth, deferDepth;
         internal static int pendingLevel = -1;
         static double fixedAcc, time, unscaledTime;
@@ -66,6 +67,7 @@ namespace UnityEngine
                 && (!(c.wait is WaitForSeconds) || time >= c.until - 1e-5) && (!(c.wait is Coroutine) || ((Coroutine)c.wait).done));
             if (Frame != null) Frame();
             Broadcast("LateUpdate");
+            Render();
             Resume(c => c.wait is WaitForEndOfFrame);
             FlushDestroy();
             if (pendingLevel >= 0)
@@ -96,7 +98,7 @@ namespace UnityEngine
                 go.destroyed = true;
                 foreach (Component c in go.components) c.destroyed = true;
             }
-            live.Clear(); behaviours.Clear(); deferred.Clear(); destroyQueue.Clear(); queued.Clear(); routines.Clear(); prefabs.Clear(); Errors.Clear();
+            live.Clear(); behaviours.Clear(); deferred.Clear(); destroyQueue.Clear(); queued.Clear(); routines.Clear(); prefabs.Clear(); Errors.Clear(); seen.Clear();
             Resources.Clear();
             PlayerPrefs.Clear();
             FrameCount = 0;
@@ -291,6 +293,21 @@ namespace UnityEngine
         }
 
         // ---- messages ----
+
+        // Where Unity renders, without drawing or culling: a renderer is seen while it is enabled and its object active,
+        // and its object's behaviours are told when that starts (OnBecameVisible) and stops (OnBecameInvisible).
+        static void Render()
+        {
+            seen.RemoveWhere(r => r.destroyed);
+            foreach (Renderer r in Live<Renderer>())
+            {
+                bool now = r.enabled && r.go.activeInHierarchy;
+                if (now == seen.Contains(r)) continue;
+                if (now) seen.Add(r); else seen.Remove(r);
+                foreach (Component c in r.go.components.ToArray())
+                    if (c is Behaviour && !c.destroyed) Call((Behaviour)c, now ? "OnBecameVisible" : "OnBecameInvisible", null, false);
+            }
+        }
 
         static void StartPass()
         {
