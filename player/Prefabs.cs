@@ -131,6 +131,7 @@ namespace GamePlayer
                 go.AddComponent<FootStepPlayer>();
                 SpecialSkill s = skill(go);
                 s.skillCoolDownTimer = 3f;
+                foreach (AudioSource a in go.GetComponents<AudioSource>()) a.length = 1f;
             });
         }
 

@@ -225,8 +225,15 @@ namespace GamePlayer
         // the world map's camera or the race's vehicle, timer and skill count.
         public static void Screen(TextWriter o)
         {
-            o.WriteLine(string.Format(inv, "--- scene {0}, {1:0.00} s ---", Application.loadedLevel, Time.unscaledTime));
+            GameMenu menu = Application.loadedLevel == 1 && GameManager.manager != null ? GameManager.manager.gameMenu : null;
+            o.WriteLine(string.Format(inv, "--- scene {0}, {1:0.00} s, screen {2}{3} ---", Application.loadedLevel, Time.unscaledTime, UnityEngine.Screen.orientation,
+                menu != null ? (menu.joystickContainer.anchoredPosition.x < 0 ? ", joystick left" : ", joystick right") : ""));
             foreach (GameObject root in Host.Roots()) Print(root, 0, o);
+            List<string> sounds = new List<string>();
+            foreach (GameObject go in Active())
+                foreach (AudioSource a in go.GetComponents<AudioSource>())
+                    if (a.enabled && a.isPlaying) sounds.Add(Clean(go.name));
+            if (sounds.Count > 0) o.WriteLine("sounds: " + string.Join(", ", sounds));
             GameManager gm = GameManager.manager;
             if (gm == null) return;
             if (Application.loadedLevel == 0 && Camera.main != null)
@@ -242,12 +249,44 @@ namespace GamePlayer
                 Vector3 p = v.transform.position;
                 Rigidbody2D body = v.GetComponent<Rigidbody2D>();
                 SpecialSkill skill = v.GetComponent<SpecialSkill>();
-                o.WriteLine(string.Format(inv, "race: {0} at ({1:0.00}, {2:0.00}) heading {3:0} speed {4:0.00}{5} | timer {6} | skill uses {7} | countdown {8}{9}",
-                    v.vehicleName, p.x, p.y, v.transform.eulerAngles.z, body != null ? body.velocity.magnitude : 0f,
+                Vector3 c = Camera.main != null ? Camera.main.transform.position : Vector3.zero;
+                o.WriteLine(string.Format(inv, "race: {0} at ({1:0.00}, {2:0.00}) heading {3:0} speed {4}{5} | timer {6} | skill uses {7} | countdown {8}{9} | camera ({10:0.00}, {11:0.00}, {12:0.00})",
+                    v.vehicleName, p.x, p.y, v.transform.eulerAngles.z, (body != null ? body.velocity.magnitude : 0f).ToString("0.00", inv)
+                    + (v.transform.localScale.x != 1f ? string.Format(inv, " scale {0:0.00}", v.transform.localScale.x) : ""),
                     v.gameObject.activeInHierarchy ? "" : " (hidden)", gm.hudManager != null ? gm.hudManager.timer.text : "",
-                    skill != null ? skill.skillUsesLeft : 0, gm.countDown != null && gm.countDown.gameObject.activeInHierarchy ? "running" : "off",
-                    Time.timeScale == 0f ? " | time stopped" : ""));
+                    skill != null ? skill.skillUsesLeft + (skill.showFullCooldown ? " (cooldown full)" : skill.cooldownRunning ? string.Format(inv, " (cooldown {0:0.0} s)", skill.skillCoolDownTimer) : "") : "0", gm.countDown != null && gm.countDown.gameObject.activeInHierarchy ? "running" : "off",
+                    Time.timeScale == 0f ? " | time stopped" : "", c.x, c.y, c.z));
+                DeathShell shell = v.GetComponentInChildren<DeathShell>();
+                if (shell != null) o.WriteLine("death scenario: " + Clean(shell.name));
+                // The map's secret walls and triggered objects as seen: a wall's last animation, an object's size.
+                foreach (GameObject go in Active())
+                {
+                    Vector3 q = go.transform.position;
+                    Animator an = go.GetComponent<Animator>();
+                    if (go.GetComponent<SecretWall>() != null)
+                        o.WriteLine(string.Format(inv, "secret wall ({0:0}, {1:0}): {2}", q.x, q.y, an == null || !an.enabled ? "still" : an.LastTrigger ?? "shown"));
+                    if (go.GetComponent<TriggeredObject>() != null)
+                        o.WriteLine(string.Format(inv, "triggered object ({0:0}, {1:0}) scale {2:0.00}", q.x, q.y, go.transform.localScale.x));
+                }
             }
+        }
+
+        // A dashed path on the world map, named after its level: the marker its last dash reaches.
+        static string DashedLine(GameObject go)
+        {
+            Mesh mesh = go.GetComponent<MeshFilter>().mesh;
+            if (mesh == null || mesh.vertices.Length == 0) return null;
+            Vector3[] v = mesh.vertices;
+            Vector3 end = go.transform.position + (v[v.Length - 2] + v[v.Length - 1]) / 2f;
+            string to = "?";
+            float best = 0.5f;
+            foreach (GameObject m in Active())
+                if (m.GetComponent<Level>() != null && Vector2.Distance(m.transform.position, end) < best)
+                {
+                    best = Vector2.Distance(m.transform.position, end);
+                    to = m.name;
+                }
+            return go.name + " -> " + to;
         }
 
         static void Print(GameObject go, int depth, TextWriter o)
@@ -273,9 +312,20 @@ namespace GamePlayer
             }
             else if (go.GetComponent<Toggle>() != null) { line = go.name + ": " + (go.GetComponent<Toggle>().isOn ? "on" : "off"); leaf = true; }
             else if (go.GetComponent<Slider>() != null) { line = go.name + ": " + go.GetComponent<Slider>().value.ToString(inv); leaf = true; }
-            else if (text != null) { if (text.enabled && text.text.Length > 0) line = Clean(go.name) + ": \"" + text.text + "\""; }
+            else if (text != null)
+            {
+                Color k = text.color;
+                if (text.enabled && text.text.Length > 0) line = Clean(go.name) + ": \"" + text.text + "\"" + (k.Equals(Color.white) ? ""
+                    : string.Format(inv, " (colour {0:0.##} {1:0.##} {2:0.##} {3:0.##})", k.r, k.g, k.b, k.a));
+            }
+            else if (go.GetComponent<DashedMeshLine>() != null) line = DashedLine(go);
             else if (image != null && go.transform.childCount > 0) line = "<" + Clean(go.name) + ">";
-            else if (image != null && image.enabled && image.sprite != null) line = Clean(go.name) + " (" + image.sprite.name + ")";
+            else if (image != null && image.enabled && image.sprite != null)
+            {
+                Color k = image.color;
+                line = Clean(go.name) + " (" + image.sprite.name + (k.r == 1f && k.g == 1f && k.b == 1f && k.a == 1f ? ")"
+                    : string.Format(inv, ", colour {0:0.##} {1:0.##} {2:0.##} {3:0.##})", k.r, k.g, k.b, k.a));
+            }
             if (line != null) o.WriteLine(new string(' ', 2 * depth) + line);
             if (leaf) return;
             for (int i = 0; i < go.transform.childCount; i++) Print(go.transform.GetChild(i).gameObject, line != null && line.StartsWith("<") ? depth + 1 : depth, o);

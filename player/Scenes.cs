@@ -45,6 +45,7 @@ namespace GamePlayer
             e.specialSkillError = Ui.Audio("SpecialSkillError", go.transform);
             e.powerUpCollect = Ui.Audio("PowerUpCollect", go.transform);
             e.secretAreaFound = Ui.Audio("SecretAreaFound", go.transform);
+            foreach (AudioSource a in go.GetComponentsInChildren<AudioSource>(true)) a.length = 1f;
             go.AddComponent<GameObjectSwitch>().objectsToSwitch = new GameObject[] {
                 e.enemyAmmohit.gameObject, e.stoneRolling.gameObject, e.holeDropping.gameObject, e.drillDestroy.gameObject };
             return e;
@@ -116,7 +117,10 @@ namespace GamePlayer
             api.gpgsButton = msg.AddComponent<Button>();
             api.gpgsButton.enabled = false;
             api.gpgsButton.onClick.AddListener(api.OpenGPGSUrl);
-            api.msgAnimator = msg.AddComponent<Animator>();
+            // The message fades out after a while unless told to stay.
+            msg.AddComponent<FadeOut>();
+            api.msgAnimator = Ui.Animator(msg, "fadeAway", 3f, "Faded");
+            api.msgAnimator.AddClip("stay", 0f);
             api.txtMsg = Ui.Text("MessageText", msg.transform, "");
             api.txtMsg.enabled = false;
             GameObject optionsObj = Ui.Rect("Options", keep);
@@ -376,7 +380,10 @@ namespace GamePlayer
             Ui.Text("CountDownText", cdObj.transform, "3 2 1 GO!");
             CountDown countDown = cdObj.AddComponent<CountDown>();
             countDown.hudManager = hud;
-            countDown.animator = Ui.Animator(cdObj, "StartCountDown", 3f, "StartBoostEnabled", "CountDownIsNotBetween3AndGoAnymore", "CountDownFinished");
+            // "3 2 1" then "GO!": the start boost is open from GO until the countdown's end.
+            countDown.animator = Ui.Animator(cdObj, "StartCountDown", 2.5f, "StartBoostEnabled", "CountDownIsNotBetween3AndGoAnymore", "Then");
+            Ui.Animator(cdObj, "Go", 0.5f, "CountDownFinished");
+            cdObj.AddComponent<ClipChain>().next = "Go";
             hud.countDown = countDown;
 
             // The race menus.

@@ -46,6 +46,24 @@ namespace GamePlayer
         }
     }
 
+    // What a fade-out clip animates: at its end the object's picture and texts are off.
+    public class FadeOut : MonoBehaviour
+    {
+        void Faded()
+        {
+            GetComponent<Image>().enabled = false;
+            foreach (Text t in GetComponentsInChildren<Text>()) t.enabled = false;
+        }
+    }
+
+    // An animation whose events fall at two moments: the first clip's end event "Then" plays the clip named next.
+    public class ClipChain : MonoBehaviour
+    {
+        public string next;
+
+        void Then() { GetComponent<Animator>().Play(next); }
+    }
+
     public static class Ui
     {
         // What the editor's serializer guarantees for the game's components: a serialized string is "" and a
