@@ -210,6 +210,8 @@ namespace GamePlayer
             GameObject cursorObj = Ui.Image("Cursor", null, "cursor", 0, 0, 1, 1).gameObject;
             CursorController cursor = cursorObj.AddComponent<CursorController>();
             AreaManager am = Tagged("AreaManager", "AreaManager").AddComponent<AreaManager>();
+            // The developer switch of the Inspector: every level, area and vehicle opened.
+            am.openAllLevels = Environment.GetEnvironmentVariable("GAME_OPEN_ALL_LEVELS") == "1";
             Ui.Button("ResetProgress", mainMenu.mainMenuPanel.transform, "Reset progress", am.ClearMemory, 0, -80);
             for (int i = 0; i < 4; i++)
             {
