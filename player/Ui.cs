@@ -74,7 +74,7 @@ namespace GamePlayer
                 for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.IsNotSerialized || f.IsInitOnly || f.GetValue(c) != null) continue;
+                        if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || f.GetValue(c) != null) continue;
                         Type ft = f.FieldType;
                         if (ft == typeof(string)) f.SetValue(c, "");
                         else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
