@@ -125,9 +125,6 @@ public class SequenceManager : MonoBehaviour
         HorizontalArrow.Code[] rightArrowCode = { HorizontalArrow.Code.R1, HorizontalArrow.Code.L1, HorizontalArrow.Code.R1 };
         HorizontalArrow.Code[] turboArrowCode = { HorizontalArrow.Code.L1, HorizontalArrow.Code.R1, HorizontalArrow.Code.L1, HorizontalArrow.Code.R1};
         sequenceList = new List<JoystickSequence>();
-        sequenceList.Add(new LeftBarrelRollSequence(LeftArrowCode, sequenceTime));
-        sequenceList.Add(new RightBarrelRollSequence(rightArrowCode, sequenceTime));
-        sequenceList.Add(new TurboSequence(turboArrowCode, sequenceTime));
 
 
     }
