@@ -93,7 +93,7 @@ public class SequenceManager : MonoBehaviour
     }
     private class TurboSequence : JoystickSequence
     {
-        float originalMovementSpeed = 0;
+        float originalMovementSpeed = -1;
 
         public TurboSequence(HorizontalArrow.Code[] sequence, float interval) : base(sequence, interval)
         {
@@ -101,7 +101,7 @@ public class SequenceManager : MonoBehaviour
 
         public override void OnSequenceFinished()
         {
-            originalMovementSpeed = GameManager.manager.GetVehicle().GetCurrentMoveSpeed();
+            if (originalMovementSpeed < 0) originalMovementSpeed = GameManager.manager.GetVehicle().GetCurrentMoveSpeed();
             GameManager.manager.GetVehicle().DenyRotating();
             GameManager.manager.GetVehicle().SetCurrentMoveSpeed(10.0f);
         }
@@ -110,6 +110,7 @@ public class SequenceManager : MonoBehaviour
         {
             GameManager.manager.GetVehicle().EnableRotating();
             GameManager.manager.GetVehicle().SetCurrentMoveSpeed(originalMovementSpeed);
+            originalMovementSpeed = -1;
         }
     }
 
@@ -125,6 +126,9 @@ public class SequenceManager : MonoBehaviour
         HorizontalArrow.Code[] rightArrowCode = { HorizontalArrow.Code.R1, HorizontalArrow.Code.L1, HorizontalArrow.Code.R1 };
         HorizontalArrow.Code[] turboArrowCode = { HorizontalArrow.Code.L1, HorizontalArrow.Code.R1, HorizontalArrow.Code.L1, HorizontalArrow.Code.R1};
         sequenceList = new List<JoystickSequence>();
+        sequenceList.Add(new LeftBarrelRollSequence(LeftArrowCode, sequenceTime));
+        sequenceList.Add(new RightBarrelRollSequence(rightArrowCode, sequenceTime));
+        sequenceList.Add(new TurboSequence(turboArrowCode, sequenceTime));
 
 
     }
@@ -154,6 +158,7 @@ public class SequenceManager : MonoBehaviour
 
                 if (sequenceList[i].IsSequenceCompleted())
                 {
+                    if (sequenceRunning) sequenceList[currentSeq].OnSequenceFunctionalityEnd();
                     sequenceTime = 0.6f;
                     currentSeq = i;
                     sequenceRunning = true;
