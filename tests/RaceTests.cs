@@ -39,6 +39,23 @@ namespace GameTests
         }
 
         [Fact]
+        public void JoystickWigglesRollTheCarAsideAndTurboGivesControlBack()
+        {
+            Race("Savannalpha");
+            Run("drag 0 100", "wait 1");
+            float x = Car.transform.position.x;
+            Run("drag -50 0", "wait 0.1", "drag 50 0", "wait 0.1", "drag -50 0", "wait 0.1", "drag 0 100", "wait 0.3");
+            Assert.True(Car.transform.position.x < x - 2, "left roll: " + Car.transform.position);
+            Run("wait 0.5");
+            Assert.True(Car.GetCurrentMoveSpeed() < 10f && Car.permissionToMoveForward);
+            Run("drag -50 0", "wait 0.1", "drag 50 0", "wait 0.1", "drag -50 0", "wait 0.1", "drag 50 0", "wait 0.1");
+            Assert.True(Car.GetCurrentMoveSpeed() > 9f, "turbo: " + Car.GetCurrentMoveSpeed());
+            Run("drag 0 100", "wait 1");
+            Assert.True(Car.GetCurrentMoveSpeed() < 10f && Car.permissionToMoveForward, "after turbo: " + Car.GetCurrentMoveSpeed());
+            NoErrors();
+        }
+
+        [Fact]
         public void DrivingOverPowerupsCountsThem()
         {
             Saved("Savannah/savannah-highway", 1);
