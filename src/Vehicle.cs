@@ -471,7 +471,7 @@ public class Vehicle : MonoBehaviour
             } else {
                 accelerateMs = 0;
             }
-            currentMovementSpeed = accelerateMs;
+            currentMovementSpeed = Mathf.Min(currentMovementSpeed, accelerateMs);
             joystickColorHandler.Brake();
         } else {
             joystickColorHandler.SetDefaultColorToVerticalArrow(JoystickColorHandler.JoystickValue.Brake);
@@ -483,6 +483,9 @@ public class Vehicle : MonoBehaviour
     }
 
     private void CountAcceleratedMovementSpeed(float joystickVerticalValue) {
+        if (accelerateMs < defaultMovementSpeed) {
+            accelerateMs = defaultMovementSpeed;
+        }
         if (joystickVerticalValue > accelerationBoundary) {
             joystickColorHandler.Accelerate();
             if (accelerateMs < maxAccMs) {

@@ -26,6 +26,9 @@ namespace GameTests
             Run("drag 150 0", "wait 1.16");
             Assert.InRange(Car.transform.eulerAngles.z, 265f, 275f);
             Assert.Equal(new Vector3(7, 2, 0), Car.transform.position);
+            // Braking from a standstill keeps the car where it is (and the push below still drives it).
+            Run("drag 0 -100", "wait 0.5");
+            Assert.InRange(Car.transform.position.x, 6.9f, 7.01f);
             Run("drag 0 150", "wait 2");
             Vector3 p = Car.transform.position;
             Assert.True(p.x > 10 && Mathf.Abs(p.y - 2) < 0.5f, p.ToString());
