@@ -66,5 +66,6 @@ public class AmmoMovement : MonoBehaviour {
         wallShooter.AddAmmoToQueue(this);
         gameObject.SetActive(false);
         timeInsideWall = 0;
+        wentInsideWall = false;
     }
 }

@@ -126,6 +126,12 @@ namespace GameTests
             float x = shot.transform.position.x;
             Run("wait 0.25");
             Assert.True(shot.transform.position.x > x + 1.5f && shot.transform.position.x > Car.transform.position.x + 1.5f);
+            // A second of the shot inside the wall puts it back in the pool; fired again, it gets a second in the wall too.
+            Assert.True(Until(() => !shot.activeSelf, 3));
+            Skill.skillUsesLeft = 1;
+            Assert.True(Until(() => !Skill.cooldownRunning, 3));
+            Run("tap Skill", "wait 1.5");
+            Assert.True(shot.activeSelf);
             NoErrors();
         }
 
