@@ -29,9 +29,9 @@ public class Trigger : EntityBase
         {
             indicator.transform.position = Vector3.SmoothDamp(indicator.transform.position, indicatorTarget.position, ref currentVelocity, indicatorTime);
 
-            // Arrival is judged by the two positions' distances from the world origin differing by
-            // less than 0.1; the indicator is then removed and the objects fire.
-            if (Mathf.Abs(indicator.transform.position.magnitude - indicatorTarget.position.magnitude) < 0.1f)
+            // The indicator has arrived when it is less than 0.1 from the target; it is then removed
+            // and the objects fire.
+            if (Vector3.Distance(indicator.transform.position, indicatorTarget.position) < 0.1f)
             {
                 moveIndicator = false;
                 Destroy(indicator);
@@ -124,9 +124,9 @@ public class Trigger : EntityBase
             {
                 if (indicatorTarget == null)
                 {
-                    // Picks a middle object: with 5 objects the index is 5/2-1 = 1, and with 1
-                    // object Max keeps the index at 0.
-                    indicatorTarget = triggeredObjects[Mathf.Max(0, (triggeredObjects.Count / 2) - 1)].transform;
+                    // Picks a middle object: with 5 objects the index is (5-1)/2 = 2, and with 1
+                    // object it is 0.
+                    indicatorTarget = triggeredObjects[Mathf.Max(0, (triggeredObjects.Count - 1) / 2)].transform;
                 }
                 indicator.GetComponent<Animator>().enabled = false;
                 moveIndicator = true;

@@ -296,6 +296,30 @@ namespace GameTests
         }
 
         [Fact]
+        public void TriggerIndicatorFliesToItsTargetBeforeTheObjectsFire()
+        {
+            Race("Savannalpha");
+            Trigger trigger = ((GameObject)Object.Instantiate(Resources.Load("Objects/Trigger"), new Vector3(5, 0, 0), Quaternion.identity)).GetComponent<Trigger>();
+            trigger.Init(9, true, Vector3.one);
+            // The target is as far from the origin as the indicator (4.5, 0.5, 1), but 9 away from it.
+            TriggeredObject[] objects = new[] { new Vector3(-4.5f, 0.5f, 1), new Vector3(-6, 0, 0) }.Select(p =>
+            {
+                GameObject go = new GameObject("Gate") { tag = "TriggeredObject" };
+                go.transform.position = p;
+                return go.AddComponent<TriggeredObject>();
+            }).ToArray();
+            objects[0].triggerId = objects[1].triggerId = 9;
+            objects[0].isIndicatorTarget = true;
+            trigger.PlayerTriggerEnter();
+            Run("wait 0.2");
+            Assert.False(objects[1].animate);
+            Assert.True(trigger.indicator != null && trigger.indicator.transform.position.x < 4);
+            Assert.True(Until(() => trigger == null));
+            Assert.True(objects[1] == null || objects[1].animate);
+            NoErrors();
+        }
+
+        [Fact]
         public void FirstLevelTeachesTheJoystickBeforeTheCountdown()
         {
             string s = Run("tap NewGame", "wait 2", "tap Savannalpha", "tap StartLevel", "tap Start", "wait 0.5", "screen");
