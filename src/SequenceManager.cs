@@ -30,6 +30,8 @@ public class SequenceManager : MonoBehaviour
             if (Time.time - sequenceStartedTime > interval)
             {
                 progress = 0;
+                currentCode = codeSequence[0];
+                sequenceStartedTime = Time.time;
                 sequenceCompleted = false;
             }
 
