@@ -121,7 +121,7 @@ public class AmmoSpawner : MonoBehaviour
     //angle is between 0-360
     public bool HasFinishedRotation()
     {
-        float angle = Mathf.Abs(transform.parent.localEulerAngles.z - (playerRot.eulerAngles.z));
+        float angle = Mathf.Abs(Mathf.DeltaAngle(transform.parent.localEulerAngles.z, playerRot.eulerAngles.z));
 
         if (angle < rotationAccuracy)
         {

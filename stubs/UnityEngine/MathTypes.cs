@@ -220,6 +220,12 @@ namespace UnityEngine
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
         public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
         public static float Clamp01(float v) { return v < 0f ? 0f : (v > 1f ? 1f : v); }
+        // The shortest signed turn in degrees from current to target, -180..180.
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = (target - current) % 360f;
+            return d > 180f ? d - 360f : (d < -180f ? d + 360f : d);
+        }
 
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
         {
