@@ -32,7 +32,7 @@ public class CameraShakeEffect : MonoBehaviour {
 
         float sqrMag = distance.sqrMagnitude;
 
-        if (sqrMag < distanceToActivateShaking)
+        if (sqrMag < distanceToActivateShaking * distanceToActivateShaking)
         {
             camMovement.Shake(shakeDuration);
         }

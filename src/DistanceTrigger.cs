@@ -43,7 +43,7 @@ public class DistanceTrigger : MonoBehaviour {
 
         float sqrMag = distance.sqrMagnitude;
 
-        if (sqrMag < distanceToActivate)
+        if (sqrMag < distanceToActivate * distanceToActivate)
         {
             return true;
         }
