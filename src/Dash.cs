@@ -29,6 +29,8 @@ public class Dash : SpecialSkill
         {
             dashTimer -= Time.deltaTime;
             vehicle.SetCurrentMoveSpeed(dashTimeMovementSpeed);
+            animator.speed = dashAnimationSpeed;
+            vehicle.GetDriverScript().GetAnimator().speed = dashAnimationSpeed;
 
             if(dashTimer < 0)
             {
