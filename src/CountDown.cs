@@ -33,7 +33,7 @@ public class CountDown : MonoBehaviour {
         if (gamePaused)
         {
             Time.timeScale = 1f;
-
+            gamePaused = false;
         }
         else
         {
