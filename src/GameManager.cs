@@ -149,6 +149,11 @@ public class GameManager : MonoBehaviour
                 nextLevel = level.nextLevel.levelFilePath;
                 nextLevelSlug = sh.GenerateSlug(level.nextLevel.fileName);
             }
+            else
+            {
+                nextLevel = null;
+                nextLevelSlug = null;
+            }
         }
 
         public void SetSideLevels(List<string> levels, List<string> sideLevelSlugs)

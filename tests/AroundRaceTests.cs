@@ -52,6 +52,10 @@ namespace GameTests
             Next("Savannah/twin-paths", 0);
             Assert.Equal("Twin Paths", GameManager.manager.mapGen.mapTitle);
             Assert.Equal(new Vector3(7, 2, 0), Car.transform.position);
+            // Twin Paths has no next level: finishing it opens no other level.
+            Run("wait 4");
+            Drive(0, 7);
+            Assert.Equal((2, 0), (Db.GetInt("Savannah/twin-paths"), Db.GetInt("Jungle/crossing")));
             NoErrors();
         }
 
