@@ -69,6 +69,8 @@ public class DBManager : MonoBehaviour {
 			var loadDb = new WWW("jar:file://" + Application.dataPath + "!/assets/" + dbName);  // this is the path to your StreamingAssets on android (stream)
 			#elif UNITY_IOS
 			var loadDb = new WWW("file://" + Application.dataPath + "/Raw/" + dbName);  // this is the path to your StreamingAssets on iOS (stream)
+			#else
+			var loadDb = new WWW("file://" + Application.dataPath + "/StreamingAssets/" + dbName);  // this is the path to your StreamingAssets on desktop (stream)
 			#endif
 		// then save to Application.persistentDataPath
 			while (!loadDb.isDone) {
