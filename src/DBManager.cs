@@ -72,9 +72,10 @@ public class DBManager : MonoBehaviour {
 			#else
 			var loadDb = new WWW("file://" + Application.dataPath + "/StreamingAssets/" + dbName);  // this is the path to your StreamingAssets on desktop (stream)
 			#endif
+			System.Diagnostics.Stopwatch waitClock = System.Diagnostics.Stopwatch.StartNew();
 		// then save to Application.persistentDataPath
 			while (!loadDb.isDone) {
-				maxWaitTimeInSeconds += Time.deltaTime;
+				maxWaitTimeInSeconds = (float)waitClock.Elapsed.TotalSeconds;
 				
 				if(maxWaitTimeInSeconds >= 5f) {
 					isTimedOut = true;
