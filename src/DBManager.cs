@@ -88,6 +88,7 @@ public class DBManager : MonoBehaviour {
 			} else {
 				//Just go with the original db, something is wrong
 			}
+			loadDb.Dispose();
 			
 			Debug.Log("Database written");
 		}

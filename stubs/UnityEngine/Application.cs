@@ -15,7 +15,7 @@ namespace UnityEngine
         public static void LoadLevel(int index) { Host.pendingLevel = index; }
     }
 
-    public sealed class WWW
+    public sealed class WWW : System.IDisposable
     {
         public WWW(string url)
         {
@@ -24,5 +24,6 @@ namespace UnityEngine
         }
         public bool isDone { get { return true; } }
         public byte[] bytes { get; private set; }
+        public void Dispose() { }
     }
 }
