@@ -101,16 +101,20 @@ public class DBManager : MonoBehaviour {
 				CreateDB();	// We just made this one from the start.
 			} catch (System.ArgumentException e) {
 				//Path not found?
+				throw;
 			} catch (SQLiteException e) {
 				//Problem opening database
+				throw;
 			}
 		} else {
 			try {
 				_connection = new SQLiteConnection(fileName, SQLiteOpenFlags.ReadWrite |SQLiteOpenFlags.Create, false);
 			} catch (System.ArgumentException e) {
 				//Path not found?
+				throw;
 			} catch (SQLiteException e) {
 				//Problem opening database
+				throw;
 			}
 		}
 
