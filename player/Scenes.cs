@@ -265,9 +265,10 @@ namespace GamePlayer
                 level.sideAreaFirstLevels = new Level[0];
                 markers[i] = level;
             }
-            // Savannalpha -> Savannah Highway -> Crossroads (side: Twin Paths) -> Crossing -> ... -> Northarctica.
+            // Savannalpha -> Savannah Highway -> Crossroads (side: Twin Paths) -> Crossing -> ... -> Northarctica; the side
+            // level leads on to Crossing too. Northarctica alone has no next level (its victory screen hides Next).
             for (int i = 0; i + 1 < markers.Length; i++)
-                if (i != 2 && i != 3) markers[i].nextLevel = markers[i + 1];
+                if (i != 2) markers[i].nextLevel = markers[i + 1];
             markers[2].nextLevel = markers[4];
             markers[2].sideAreaFirstLevels = new Level[] { markers[3] };
             cursorObj.transform.SetParent(markers[0].transform, false);

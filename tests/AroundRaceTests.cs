@@ -52,10 +52,19 @@ namespace GameTests
             Next("Savannah/twin-paths", 0);
             Assert.Equal("Twin Paths", GameManager.manager.mapGen.mapTitle);
             Assert.Equal(new Vector3(7, 2, 0), Car.transform.position);
-            // Twin Paths has no next level: finishing it opens no other level.
-            Run("wait 4");
-            Drive(0, 7);
-            Assert.Equal((2, 0), (Db.GetInt("Savannah/twin-paths"), Db.GetInt("Jungle/crossing")));
+            NoErrors();
+        }
+
+        [Fact]
+        public void LevelWithNoNextLevelOpensNoOther()
+        {
+            // Crossroads (next: Crossing) is selected first, then Northarctica, which has no next level.
+            Saved("Savannah/crossroads", 1, "ChillyNorth/northarctica", 1, "AREA_ENABLED_1", 1, "AREA_ENABLED_2", 1, "AREA_ENABLED_3", 1);
+            Run("tap NewGame", "wait 2", "tap Crossroads", "wait 12");
+            for (int i = 0; i < 3; i++) Run("tap NextArea", "wait 14");
+            Run("tap Northarctica", "tap StartLevel", "tap Start", "wait 4");
+            Assert.Contains("finished!", Drive(0, 7) + Screen());
+            Assert.Equal((2, 0), (Db.GetInt("ChillyNorth/northarctica"), Db.GetInt("Jungle/crossing")));
             NoErrors();
         }
 
