@@ -282,7 +282,7 @@ public class VictoryScreen : MonoBehaviour
                 // _vehicleSprite_keys.
                 hs.Init(s.rank, s.player, s.score, _vehicleSprite_values[s.vehicle], s.rank == rank);
             }
-            catch (KeyNotFoundException)
+            catch (ArgumentOutOfRangeException)
             {
                 HandleFail("Incorrect vehicle: " + s.vehicle);
             }

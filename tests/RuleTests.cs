@@ -282,6 +282,11 @@ namespace GameTests
             Assert.Equal(("1.", "01:15.43", "bouncer icon"), (row.rankText.text, row.scoreText.text, row.vehicleImage.sprite.name));
             Assert.Equal(row.playerColor, row.scoreText.color);
             Assert.Throws<KeyNotFoundException>(() => api.GoogleSendScore(new UnsentScore(1000, "p", "truck", "ravine")));
+            // A score whose vehicle digit has no picture: the list is still built, and the screen tells of it.
+            Social.ReportScore(700009, board.id, ok => { });
+            api.GetScoresAlternative("ravine", true);
+            Run("wait 0.1");
+            Assert.Equal("Incorrect vehicle: 9", v.txtMessage.text);
             NoErrors();
         }
 
