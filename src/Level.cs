@@ -165,7 +165,7 @@ public class Level : MonoBehaviour {
 	public void SetMarkerHere(){
 		infoSheet.gameObject.SetActive(true);
 		infoSheet.UpdateInfoSheet(GameManager.manager.LoadMapInfo(levelFilePath));
-		if(gameObject.activeSelf)StartCoroutine(Enlargen(new Vector2(rt.sizeDelta.x * 1.5f,rt.sizeDelta.y * 1.5f),0.3f));
+		if(gameObject.activeSelf)StartCoroutine(Enlargen(new Vector2(originalSize.x * 1.5f,originalSize.y * 1.5f),0.3f));
 		SetCursorToPointMe();
 	}
 	
