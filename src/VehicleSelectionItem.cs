@@ -31,11 +31,11 @@ public class VehicleSelectionItem : MonoBehaviour {
 	public void Init(int id, string name,VehicleSelectionMenu menu){
 		float aspectRatio = Mathf.Round(Camera.main.aspect * 10) / 10;
 
-		if(aspectRatio == 1.8f){
+		if(aspectRatio >= 1.7f){
 			posY = 88f;
-		}else if(aspectRatio == 1.5f){
+		}else if(aspectRatio >= 1.5f){
 			posY = 53f;
-		}else if(aspectRatio == 1.3f){
+		}else{
 			posY = 30f;
 		}
 
