@@ -273,7 +273,7 @@ public class VehicleSelectionMenu : MonoBehaviour {
             if (absDragVelocity > maxP) {
                 dragVelocity = dragVelocity > 0 ? maxP : -maxP;
             } else if (absDragVelocity < minP) {
-                dragVelocity = dragVelocity > 0 ? minP : -minP;
+                dragVelocity = dragVelocity > 0 ? minP : dragVelocity < 0 ? -minP : 0f;
             }
             dragAccelerationOn = true;
         }
