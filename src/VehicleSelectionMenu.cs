@@ -257,7 +257,7 @@ public class VehicleSelectionMenu : MonoBehaviour {
             float draggedDistance = 0f;
 
             if (dragStartedMousePos != Vector2.zero) {
-                draggedDistance = CountMoveDistance(dragStartedMousePos, Input.mousePosition);
+                draggedDistance = CountMoveDistance(Input.mousePosition, dragStartedMousePos);
                 dragVelocity = draggedDistance / (elapsedTime * 20);
             }
 
