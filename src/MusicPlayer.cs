@@ -95,11 +95,10 @@ public class MusicPlayer : MonoBehaviour
     }
 
     public void PlayVictoryMusic() {
+        inVictoryScreen = true;
         if (!musicOff) {
             victorySong.gameObject.SetActive(true);
             victorySong.Play();
-        } else {
-            inVictoryScreen = true;
         }
         
     }
