@@ -1,5 +1,5 @@
 /*
- * Shows the frame rate four times a second. Two fixed-size builders are written in turn. The Text
+ * Shows the frame rate four times a second. Two builders are written in turn. The Text
  * is given the text of whichever builder was just written.
  */
 using UnityEngine;
@@ -15,10 +15,10 @@ public class FPSCounter : MonoBehaviour
     private float updateRate = 4.0f;  // 4 updates per sec.
 
     /// <summary>
-    /// A maximum capacity of 8 fits "FPS: " plus three digits.
+    /// A capacity of 8 fits "FPS: " plus three digits; a rate of 1000 or more makes the builder grow.
     /// </summary>
-    private System.Text.StringBuilder string_builder = new System.Text.StringBuilder(8, 8);
-    private System.Text.StringBuilder string_builder2 = new System.Text.StringBuilder(8, 8);
+    private System.Text.StringBuilder string_builder = new System.Text.StringBuilder(8);
+    private System.Text.StringBuilder string_builder2 = new System.Text.StringBuilder(8);
 
     private bool toggleString = false;
     private StrippedDownConcat sdc = new StrippedDownConcat();
