@@ -12,10 +12,10 @@ public class MapGenerator : MonoBehaviour {
 	//sprites that the tiles use, as textures and as sprites
 	private Dictionary<int, Sprite[]> tileSprites = null;
 
-	//Dictionary containing all generated tiles
+	//Dictionary containing the tiles generated on the current layer
 	private Dictionary<int, GameObject> tiles;
 
-	//Dictionary containing all generated shadowed tiles
+	//Dictionary containing the shadowed tiles generated on the current layer
     private Dictionary<int, GameObject> shadowedTiles;
 
 	//Dictionary containing the textures used in the mesh tilemap
@@ -315,6 +315,9 @@ public class MapGenerator : MonoBehaviour {
 			PropertyDict layerProperties = layer.Properties;
 			GameObject layerContainer;
 			int meshTileSetId = 0;
+			//Copies are made only of tiles of this layer, which were set up by its properties
+			tiles.Clear();
+			shadowedTiles.Clear();
 
 			//Layers rendered as a single mesh
 			bool meshLayer = layerProperties.ContainsKey("Mesh") ||
@@ -446,7 +449,7 @@ public class MapGenerator : MonoBehaviour {
 						SpriteRenderer shadowSr = null;
 						bool shadow = layerProperties.ContainsKey("Shadow");
 
-						//If a tile with the same gid was already generated, copy it
+						//If a tile with the same gid was already generated on this layer, copy it
 						if((!shadow && tiles.ContainsKey(gid - 1)) || (shadow && shadowedTiles.ContainsKey(gid - 1))) {
 							if(shadow) {
 								tile = Instantiate(shadowedTiles[gid - 1], tilePos, Quaternion.identity) as GameObject;

@@ -37,7 +37,9 @@ namespace GameTests
             }
             Assert.Equal(new[] { 65, 65, 0, 65 }, new[] { 0, 15, 17, 31 }.Select(i => csv.Layers["Walls"].Tiles[i].Gid));
 
-            // A 4x4 map: csv ground, a base64 wall layer, a start turned "Down", an End of type 2 and a tile object.
+            // A 4x4 map: csv ground, a base64 wall layer, one tile on a trigger layer and on a plain one after it, a start
+            // turned "Down", an End of type 2 and a tile object.
+            string dot = "<data encoding=\"csv\">2" + string.Concat(Enumerable.Repeat(",0", 15)) + "</data></layer>";
             byte[] walls = new byte[64];
             walls[0] = 65;
             walls[60] = 65;
@@ -48,6 +50,8 @@ namespace GameTests
                 + "<layer name=\"Ground\" width=\"4\" height=\"4\"><data encoding=\"csv\">1,1,1,1,1,10,1,1,1,1,1,1,1,1,1,1</data></layer>"
                 + "<layer name=\"Walls\" width=\"4\" height=\"4\"><properties>" + Prop("Wall", "1") + "</properties><data encoding=\"base64\">"
                 + Convert.ToBase64String(walls) + "</data></layer>"
+                + "<layer name=\"Gate\" width=\"4\" height=\"4\"><properties>" + Prop("TriggerId", "3") + "</properties>" + dot
+                + "<layer name=\"Rug\" width=\"4\" height=\"4\">" + dot
                 + Group("Start", "Start", "<object x=\"96\" y=\"160\" width=\"64\" height=\"64\"><properties>" + Prop("Rotation", "Down") + "</properties></object>")
                 + Group("End", "End", "<object type=\"2\" x=\"32\" y=\"32\" width=\"64\" height=\"64\"/>")
                 + Group("Deco", "Powerup", "<object gid=\"74\" x=\"128\" y=\"192\" width=\"64\" height=\"64\"/>") + "</map>";
@@ -65,6 +69,10 @@ namespace GameTests
             SpriteRenderer odd = Enumerable.Range(0, 16).Select(i => ground.GetChild(i).GetComponent<SpriteRenderer>()).Single(r => r.sprite.name != "ground_0");
             Assert.Equal(new Vector3(1, 3, 0), odd.transform.position);
             Assert.Equal("ground_9", odd.sprite.name);
+            // The plain layer's copy of the tile takes nothing of the trigger layer's setup.
+            Transform gate = map.TileContainer.transform.GetChild(1).GetChild(0), rug = map.TileContainer.transform.GetChild(2).GetChild(0);
+            Assert.Equal(3, gate.GetComponent<TriggeredObject>().triggerId);
+            Assert.Equal((null, "Untagged"), (rug.GetComponent<TriggeredObject>(), rug.tag));
             Assert.Equal(new Vector3(2, 1, 0), Car.transform.position);
             Assert.Equal(270f, Car.transform.eulerAngles.z, 3);
             Assert.Equal(3f, Car.friction);
