@@ -195,6 +195,8 @@ public class MapGenerator : MonoBehaviour {
 				tileSprites[firstGid] = new Sprite[spriteList.Length-1];
 			} catch (System.OverflowException) {
 				Debug.Log("ERROR: Spritesheet \"" + path + "\" is missing! Check filenames!");
+				tileSprites[firstGid] = new Sprite[0];
+				continue;
 			}
 
 			//First arrayitem is the parent texture of individual tiles, always 
