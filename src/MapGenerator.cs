@@ -300,9 +300,12 @@ public class MapGenerator : MonoBehaviour {
 	}
 
 	private Sprite DetermineSprite(bool random, bool wall, int tileId, int tileSetId, string layerName) {
+		int spriteId = -1;
 		try {
-			return tileSprites[tileSetId][DetermineSpriteID(random, wall, tileId, tileSetId, layerName)];
+			spriteId = DetermineSpriteID(random, wall, tileId, tileSetId, layerName);
+			return tileSprites[tileSetId][spriteId];
 		} catch {
+			Debug.Log("ERROR: Tile \"" + spriteId + "\" (" + tileId + ") on layer \"" + layerName + "\" isn't properly imported.");
 			return null;
 		}
 	}
