@@ -620,6 +620,9 @@ public class MapGenerator : MonoBehaviour {
 
 				if(meshTileSetId == 0) {
 					Debug.Log("PANIC!");
+					//A mesh layer without tiles has nothing to build
+					Destroy(meshObject);
+					continue;
 				}
 
 				TmxTileset meshTileSet = FindTileSet(meshTileSetId);
