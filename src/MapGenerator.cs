@@ -415,8 +415,8 @@ public class MapGenerator : MonoBehaviour {
 						wallSr.sortingOrder = WallSortingOrder + layerIdx + 1;
 					}
 
-					//Hazard walls can be driven into, so their colliders are triggers
-					if(hazardLayer) {
+					//Hazard walls can be driven into, so their colliders are triggers (secret walls are triggers already)
+					if(hazardLayer && tile != null) {
 						if(layerProperties.ContainsKey("Lava")) {
 							tile.layer = waterLayer;
 						}
