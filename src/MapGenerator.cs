@@ -827,14 +827,14 @@ public class MapGenerator : MonoBehaviour {
 				} else if(objectProperties["Prefab"] == "Trigger") {
 					Trigger trigger = go.GetComponent<Trigger>();
 					float widthTiles = (float)mapObject.Width/(float) tile_width;
-					float heightTiles = (float)mapObject.Height/(float) tile_width;
+					float heightTiles = (float)mapObject.Height/(float) tile_height;
 					Vector3 scale = new Vector3(widthTiles, heightTiles, 1);
 					trigger.Init(IntParseFast(objectProperties["TriggerId"]), 
 						objectProperties.ContainsKey("TriggerIndicator"),
 						scale);
 				} else if(objectProperties["Prefab"] == "SecretArea") {
 					go.transform.localScale = new Vector3(((float) mapObject.Width) / (float)tile_width, 
-						((float) mapObject.Height) / (float)tile_width, 1f);
+						((float) mapObject.Height) / (float)tile_height, 1f);
 					go.GetComponent<SecretArea>().Init(mapTitle, mapObject.Type);
 				
 				//if the object is some kind of trigger object
@@ -848,7 +848,7 @@ public class MapGenerator : MonoBehaviour {
 						objectProperties["Prefab"] == "SmallLavaLight" ||
 						objectProperties["Prefab"] == "Cavelight") {
 					float width = (float) mapObject.Width/(float) tile_width;
-					float height = (float) mapObject.Height/(float) tile_width;
+					float height = (float) mapObject.Height/(float) tile_height;
 					go.transform.localScale = new Vector3(width, height, 1);
 
 					float xx = go.transform.position.x;
