@@ -667,6 +667,7 @@ public class MapGenerator : MonoBehaviour {
 	public void GenerateObjects(TmxObjectGroupList objectGroups) {
 		int groupCount = objectGroups.Count;
 		objects = new GameObject[groupCount];
+		totalPowerups = 0;
 
 		for(int j = 0; j < groupCount; j++) {
 
@@ -865,7 +866,7 @@ public class MapGenerator : MonoBehaviour {
 					}
 					go.transform.position = new Vector3(xx,yy, 1);
 				} else if(objectProperties["Prefab"] == "Powerup") {
-					totalPowerups = objectGroups[j].Objects.Count;
+					totalPowerups++;
 				} else if(objectProperties["Prefab"] == "TriggerIndicatorTarget") {
 					go.GetComponent<TriggeredObject>().triggerId = IntParseFast(objectProperties["TriggerId"]);
 				}
