@@ -237,27 +237,27 @@ public class APIManager : MonoBehaviour {
 		Scores sc = new Scores();
 		if (scores != null) {
 			for (int i = 0; i < scores.Length; i++){
-				IScore scorea = scores [i];
+				IScore entry = scores [i];
 
-				score = scorea.value.ToString();
+				score = entry.value.ToString();
 				scoreString = HudManager.FormatTrackTime (GameManager.IntParseFast (score.Substring (0, score.Length - 1)));
 
 				car = GameManager.IntParseFast (score.Substring(score.Length - 1));
 
-				if (Social.localUser.id == scorea.userID) {
-					rank = scorea.rank;
-					if (!tempUnsentScore.dummy && tempUnsentScore.score == scorea.value) {
+				if (Social.localUser.id == entry.userID) {
+					rank = entry.rank;
+					if (!tempUnsentScore.dummy && tempUnsentScore.score == entry.value) {
 						scoreIsUpdated = true;
-					} else if (tempUnsentScore.score > scorea.value) {
+					} else if (tempUnsentScore.score > entry.value) {
 						scoreNotUpdated = true;
 					}
-					Debug.Log ("[dummy: " + tempUnsentScore.dummy + "] [score == score: " + (tempUnsentScore.score == scorea.value) + "] [scoreisUpdated: " + scoreIsUpdated + "]");
+					Debug.Log ("[dummy: " + tempUnsentScore.dummy + "] [score == score: " + (tempUnsentScore.score == entry.value) + "] [scoreisUpdated: " + scoreIsUpdated + "]");
 				}
 
 				//Scores can come back in a wierd order, but the userNames won't ever come back unordered.
 				//Because of this, you have to check for this exception, <3 Google.
 				try {
-					sc.scores.Add (new Score (scoreString, userNames [i], car, trackSlug, scorea.rank));
+					sc.scores.Add (new Score (scoreString, userNames [i], car, trackSlug, entry.rank));
 				} catch (System.ArgumentOutOfRangeException e) {
 					Debug.Log ("([DEBUG]) [> EXCEPTION: " + e.Message);
 				}

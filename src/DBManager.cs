@@ -56,7 +56,7 @@ public class DBManager : MonoBehaviour {
 
 		string dbName = "gekkorace.db";
 		string persistentPath = string.Format("{0}/{1}", Application.persistentDataPath, dbName);
-		float maxWaitTimeInSeconds = 0f;
+		float waitedSeconds = 0f;
 		bool isTimedOut = false;
 		if (!System.IO.File.Exists(persistentPath)) {
 			
@@ -75,9 +75,9 @@ public class DBManager : MonoBehaviour {
 			System.Diagnostics.Stopwatch waitClock = System.Diagnostics.Stopwatch.StartNew();
 		// then save to Application.persistentDataPath
 			while (!loadDb.isDone) {
-				maxWaitTimeInSeconds = (float)waitClock.Elapsed.TotalSeconds;
+				waitedSeconds = (float)waitClock.Elapsed.TotalSeconds;
 				
-				if(maxWaitTimeInSeconds >= 5f) {
+				if(waitedSeconds >= 5f) {
 					isTimedOut = true;
 					break;
 				}
@@ -174,19 +174,19 @@ public class DBManager : MonoBehaviour {
 	//--------- Cache functions
 
 	public void UpdateInts() {
-		var cycles = _connection.Query<OptionsInt>("SELECT * FROM 'OptionsInt';");
+		var rows = _connection.Query<OptionsInt>("SELECT * FROM 'OptionsInt';");
 
-		for(int i = 0; i < cycles.Count; i++) {
-			OptionsInt opt = cycles[i];
+		for(int i = 0; i < rows.Count; i++) {
+			OptionsInt opt = rows[i];
 			intOptions[opt.name] = opt.value;
 		}
 	}
 
 	public void UpdateStrings() {
-		var cycles = _connection.Query<OptionsString>("SELECT * FROM 'OptionsString';");
+		var rows = _connection.Query<OptionsString>("SELECT * FROM 'OptionsString';");
 		
-		for(int i = 0; i < cycles.Count; i++) {
-			OptionsString opt = cycles[i];
+		for(int i = 0; i < rows.Count; i++) {
+			OptionsString opt = rows[i];
 			stringOptions[opt.name] = opt.value;
 		}
 	}
@@ -240,11 +240,11 @@ public class DBManager : MonoBehaviour {
 			} else {
 				
 				// Update
-				var cycle = findQuery.First();
-				cycle.value = kv.Value;
+				var row = findQuery.First();
+				row.value = kv.Value;
 				
 				try {
-					_connection.Update(cycle);
+					_connection.Update(row);
 				} catch(SQLiteException e) {
 					Debug.Log("DB ERROR: " + e.Message);
 				}
@@ -269,11 +269,11 @@ public class DBManager : MonoBehaviour {
 			} else {
 				
 				// Update
-				var cycle = findQuery.First();
-				cycle.value = kv.Value;
+				var row = findQuery.First();
+				row.value = kv.Value;
 				
 				try {
-					_connection.Update(cycle);
+					_connection.Update(row);
 				} catch(SQLiteException e) {
 					Debug.Log("DB ERROR: " + e.Message);
 				}

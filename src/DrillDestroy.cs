@@ -18,9 +18,9 @@ public class DrillDestroy : MonoBehaviour
 	}
 
 	void OnTriggerEnter2D(Collider2D collider){
-		var bomb = collider.gameObject;
+		var other = collider.gameObject;
 
-		if (bomb.tag == "Drill") {
+		if (other.tag == "Drill") {
 			OnDrillHit ();
 		}
 

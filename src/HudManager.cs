@@ -74,7 +74,7 @@ public class HudManager : MonoBehaviour {
 
         int minutes = time / 60000;
         int seconds = (time % 60000) / 1000;
-        int miliseconds = ((time % 60000) % 1000)/10;
+        int hundredths = ((time % 60000) % 1000)/10;
 
 
         if (minutes > 0)
@@ -95,13 +95,13 @@ public class HudManager : MonoBehaviour {
             sdc.Format(sb, "{0}.", seconds);
         }
 
-        if (miliseconds < 10)
+        if (hundredths < 10)
         {
-            sdc.Format(sb, "0{0}", miliseconds);
+            sdc.Format(sb, "0{0}", hundredths);
         }
         else
         {
-            sdc.Format(sb, "{0}",miliseconds);
+            sdc.Format(sb, "{0}",hundredths);
         }
 
     }
@@ -113,7 +113,7 @@ public class HudManager : MonoBehaviour {
         // hundredths: 75430 gives 01:15.43, and 9050 gives 09.05.
         int minutes = time / 60000;
         int seconds = (time % 60000) / 1000;
-        int miliseconds = ((time % 60000) % 1000) / 10;
+        int hundredths = ((time % 60000) % 1000) / 10;
 
 
         string sb = string.Empty;
@@ -133,12 +133,12 @@ public class HudManager : MonoBehaviour {
         }
         sb += seconds + ".";
 
-        if (miliseconds < 10)
+        if (hundredths < 10)
         {
             sb += "0";
         }
 
-        sb += miliseconds;
+        sb += hundredths;
 
         return sb;
     }

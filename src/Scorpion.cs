@@ -19,8 +19,8 @@ public class Scorpion : EntityBase {
     // Turns the scorpion around when it hits a wall.
     public override void OnWallHit()
     {
-        float yRot = transform.localEulerAngles.z + 180;
-        transform.localEulerAngles = new Vector3(0, 0, yRot);
+        float zRot = transform.localEulerAngles.z + 180;
+        transform.localEulerAngles = new Vector3(0, 0, zRot);
     }
 
     private void Move()

@@ -416,8 +416,8 @@ public class Vehicle : MonoBehaviour
 
         float accStepFD = 2.7f;
         float frictionBrakeStepFD = 2.5f;
-        int step2 = 45;
-        int step3 = 20;
+        int regularRotationStep = 45;
+        int smallRotationStep = 20;
 
         float newStep = 0;
 
@@ -444,9 +444,9 @@ public class Vehicle : MonoBehaviour
                 (value > -1 * smallRotationMaxConstraint && value < -1 * smallRotationMinConstraint)) {
                 camMovement.SetLerpTime(2);
                 joystickColorHandler.HandleHorizontalColor(sideIsLeft, 1);
-                newStep = step3 * myDeltaTime;
+                newStep = smallRotationStep * myDeltaTime;
             } else {
-                newStep = step2 * myDeltaTime;
+                newStep = regularRotationStep * myDeltaTime;
                 camMovement.SetLerpTime(2);
                 joystickColorHandler.HandleHorizontalColor(sideIsLeft, 2);
             }   

@@ -266,23 +266,23 @@ public class VehicleSelectionMenu : MonoBehaviour {
                 dragVelocity = draggedDistance / (elapsedTime * 80);
             }
 
-            float maxP = 50f;
-            float minP = 15f;
+            float maxDragVelocity = 50f;
+            float minDragVelocity = 15f;
             float absDragVelocity = Mathf.Abs(dragVelocity);
 
-            if (absDragVelocity > maxP) {
-                dragVelocity = dragVelocity > 0 ? maxP : -maxP;
-            } else if (absDragVelocity < minP) {
-                dragVelocity = dragVelocity > 0 ? minP : dragVelocity < 0 ? -minP : 0f;
+            if (absDragVelocity > maxDragVelocity) {
+                dragVelocity = dragVelocity > 0 ? maxDragVelocity : -maxDragVelocity;
+            } else if (absDragVelocity < minDragVelocity) {
+                dragVelocity = dragVelocity > 0 ? minDragVelocity : dragVelocity < 0 ? -minDragVelocity : 0f;
             }
             dragAccelerationOn = true;
         }
     }
 
-    float CountMoveDistance(Vector2 startPos, Vector2 currentPos) {
+    float CountMoveDistance(Vector2 currentPos, Vector2 startPos) {
         float moveDistance = 0f;
-        Vector2 moveVector = startPos - currentPos;
-        if (startPos.x > currentPos.x) {
+        Vector2 moveVector = currentPos - startPos;
+        if (currentPos.x > startPos.x) {
             moveDistance = moveVector.magnitude;
         } else {
             moveDistance = -moveVector.magnitude;
