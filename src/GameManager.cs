@@ -345,13 +345,13 @@ public class GameManager : MonoBehaviour
 
         }
 
-        private IEnumerator WaitThenStart(Level oldLevel, int oldLevelID)
+        private IEnumerator WaitThenStart(Level oldLevel, int oldAreaID)
         {
             while (true)
             {
                 yield return new WaitForSeconds(1f);
                 areaManager.SelectAreaNoCursor(currentAreaID);
-                if (oldLevel.gameObject.activeSelf && oldLevelID == currentAreaID)
+                if (oldLevel.gameObject.activeSelf && oldAreaID == currentAreaID)
                 {
                     oldLevel.SetMarkerHere();
                 }
@@ -650,9 +650,9 @@ public class GameManager : MonoBehaviour
             hudManager.UpdateSpecialSkillText(value);
         }
 
-        public void ShowDyingMenu(DeathManager.DeathScenario dyingScenario = 0)
+        public void ShowDyingMenu(DeathManager.DeathScenario dyingScenario = DeathManager.DeathScenario.Empty)
         {
-            if (dyingScenario != 0)
+            if (dyingScenario != DeathManager.DeathScenario.Empty)
             {
                 GetVehicle().GetDeathManager().GenerateDeath(dyingScenario);
             }
