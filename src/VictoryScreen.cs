@@ -131,14 +131,14 @@ public class VictoryScreen : MonoBehaviour
         int goldTime = GameManager.manager.mapGen.GetTrophyTime("Gold");
         int silverTime = GameManager.manager.mapGen.GetTrophyTime("Silver");
         int bronzeTime = GameManager.manager.mapGen.GetTrophyTime("Bronze");
-        int trophyType = 1;
+        int trophyType = (int)Trophy.Passed;
         string trophyTypeText = "Level passed";
 
         // A zero trophy time means the track has none set, so only "Level passed" is given and
         // motivationalText keeps its previous text.
         if (goldTime == 0 || silverTime == 0 || bronzeTime == 0)
         {
-            trophyType = 1;
+            trophyType = (int)Trophy.Passed;
             trophyTypeText = "Level passed";
         }
         else
@@ -148,25 +148,25 @@ public class VictoryScreen : MonoBehaviour
             // 2) and 80 gives Passed (type 1).
             if (trackTime < goldTime)
             { //gold!
-                trophyType = 4;
+                trophyType = (int)Trophy.Gold;
                 trophyTypeText = "Gold";
                 motivationalText.text = "Awesome!!";
             }
             else if (trackTime >= goldTime && trackTime < silverTime)
             { //silver!
-                trophyType = 3;
+                trophyType = (int)Trophy.Silver;
                 trophyTypeText = "Silver";
                 motivationalText.text = "Great job!";
             }
-            else if (trackTime >= silverTime && trackTime < (bronzeTime))
+            else if (trackTime >= silverTime && trackTime < bronzeTime)
             { //bronze!!
-                trophyType = 2;
+                trophyType = (int)Trophy.Bronze;
                 trophyTypeText = "Bronze";
                 motivationalText.text = "Nice work!";
             }
             else //No trophy, but the level is finished nevertheless
             {
-                trophyType = 1;
+                trophyType = (int)Trophy.Passed;
                 trophyTypeText = "Passed";
                 motivationalText.text = "Good race!";
             }
@@ -183,7 +183,7 @@ public class VictoryScreen : MonoBehaviour
         if ((int)GameManager.manager.db.GetTrackTrophy(mapPath) < trophyType)
         {
             GameManager.manager.db.SetTrackTrophy(mapPath, (Trophy)trophyType);
-            if (trophyType == 4) //update Number of Gold times completed
+            if (trophyType == (int)Trophy.Gold) //update Number of Gold times completed
             {
                 int currentGoldTimes = GameManager.manager.db.GetInt("GoldTimes");
                 currentGoldTimes++;

@@ -30,7 +30,7 @@ public class WallShooter : SpecialSkill
         AmmoMovement am;
         if (ammos.Count > 0)
         {
-            am = ((AmmoMovement)(ammos.Dequeue()));
+            am = (AmmoMovement)ammos.Dequeue();
             am.gameObject.SetActive(true);
         }
         else
