@@ -123,11 +123,11 @@ public class Bouncer : SpecialSkill
     {
         if(!lastAngleCounted)
         {
-            Vector2 direction = (Vector2)rbody.velocity.normalized;
+            Vector2 direction = rbody.velocity.normalized;
 
             Vector2 targetPoint = direction + (Vector2)transform.position;
 
-            finalRot = Quaternion.LookRotation((Vector3)((Vector2)transform.position - targetPoint), Vector3.forward);
+            finalRot = Quaternion.LookRotation((Vector2)transform.position - targetPoint, Vector3.forward);
             finalRot.x = 0;
             finalRot.y = 0;
             lastAngleCounted = true;

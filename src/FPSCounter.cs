@@ -31,7 +31,7 @@ public class FPSCounter : MonoBehaviour
         {
             // The rate is frames divided by elapsed time. For example, 16 frames over 0.26 s gives
             // 61.5, which floors to 61.
-            fps = (int)Mathf.FloorToInt(frameCount / dt);
+            fps = Mathf.FloorToInt(frameCount / dt);
 
             if (toggleString)
             {

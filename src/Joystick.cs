@@ -55,8 +55,8 @@ public class Joystick : MonoBehaviour
         // converted getters.
         vectorFromCenter = dragPos - joystickPosition;
 
-        Vector2 normalizedPosition = Vector2.ClampMagnitude(new Vector2(vectorFromCenter.x, vectorFromCenter.y), movementRange);
-        pawController.SetPosition(normalizedPosition);
+        Vector2 clampedPosition = Vector2.ClampMagnitude(vectorFromCenter, movementRange);
+        pawController.SetPosition(clampedPosition);
     }
 
     public void EndDrag()
