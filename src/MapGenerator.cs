@@ -710,8 +710,8 @@ public class MapGenerator : MonoBehaviour {
 					gid = mapObject.Tile.Gid;
 
 					objTsetId = FindTileSetId(gid);
-					int height = tile_width;
-					int width = tile_height;
+					int height = tile_height;
+					int width = tile_width;
 					if(objTsetId != -1) {
 						TmxTileset tileSet = FindTileSet(objTsetId);
 						height = tileSet.TileHeight;
@@ -735,7 +735,7 @@ public class MapGenerator : MonoBehaviour {
 				GameObject go;
 				//If its the first time this layer is encountered, load its prefab
 				if(objects[j] != null) {
-					go = Instantiate(objects[j] as GameObject, objectPos, Quaternion.identity) as GameObject;
+					go = Instantiate(objects[j], objectPos, Quaternion.identity) as GameObject;
 					if(mapObject.Rotation != 0) {
 						go.transform.eulerAngles = new Vector3(0, 0, -(float) mapObject.Rotation);
 					}
@@ -761,8 +761,8 @@ public class MapGenerator : MonoBehaviour {
 						shadowContainer.name = "Shadow";
 						shadowContainer.transform.SetParent(go.transform, false);
 						shadowContainer.AddComponent<SpriteRenderer>();
-						SpriteRenderer sr2 = shadowContainer.GetComponent<SpriteRenderer>();
-						sr2.color = new Color(0,0,0, 150f/255f);
+						SpriteRenderer shadowSr = shadowContainer.GetComponent<SpriteRenderer>();
+						shadowSr.color = new Color(0,0,0, 150f/255f);
 
 						//Get the "forward" facing direction of object's transform, by facing down and rotated by 25 degrees.
 	                    Vector3 dirForward = go.transform.TransformDirection(Quaternion.AngleAxis(25, Vector3.right) * go.transform.forward);
@@ -799,9 +799,9 @@ public class MapGenerator : MonoBehaviour {
 
 						if(objectProperties.ContainsKey("Shadow")) {
 							GameObject shadow = go.transform.Find("Shadow").gameObject;
-							SpriteRenderer sr2 = shadow.GetComponent<SpriteRenderer>();
-							sr2.sprite = sr.sprite;
-							sr2.sortingOrder = sr.sortingOrder - 1;
+							SpriteRenderer shadowSr = shadow.GetComponent<SpriteRenderer>();
+							shadowSr.sprite = sr.sprite;
+							shadowSr.sortingOrder = sr.sortingOrder - 1;
 						}
 
 						//If there is light level defined we should set a sprite renderer

@@ -127,19 +127,17 @@ public class MeshTileMap : MonoBehaviour {
 		triangles.Add(squareCount * 4 + 2);
 		triangles.Add(squareCount * 4 + 3);
 
-		float pixelUV = pixel;
-
 		// the uv, adjusted to turn into texture tile coords
 		var uvMagic = pixel * 3*tilemap.x;
-		float uvMagic2 = pixelUV + uvMagic + tilemap.x*tileUnit + tileUnit;
-		float uvMagic3 = pixelUV + uvMagic + tilemap.x*tileUnit;
-		float uvMagic4 = tileUnit * 8 - pixelUV - (3*pixelUV)*tilemap.y - (tilemap.y*tileUnit) - tileUnit;
-		float uvMagic5 = tileUnit * 8 - pixelUV - (3*pixelUV)*tilemap.y - (tilemap.y*tileUnit);
+		float uMax = pixel + uvMagic + tilemap.x*tileUnit + tileUnit;
+		float uMin = pixel + uvMagic + tilemap.x*tileUnit;
+		float vMin = tileUnit * 8 - pixel - (3*pixel)*tilemap.y - (tilemap.y*tileUnit) - tileUnit;
+		float vMax = tileUnit * 8 - pixel - (3*pixel)*tilemap.y - (tilemap.y*tileUnit);
 
-		uv.Add(new Vector2(uvMagic2, uvMagic4));
-		uv.Add(new Vector2(uvMagic3, uvMagic4));
-		uv.Add(new Vector2(uvMagic3, uvMagic5));
-		uv.Add(new Vector2(uvMagic2, uvMagic5));
+		uv.Add(new Vector2(uMax, vMin));
+		uv.Add(new Vector2(uMin, vMin));
+		uv.Add(new Vector2(uMin, vMax));
+		uv.Add(new Vector2(uMax, vMax));
 
 		//increase the floor square count
 		squareCount++;
