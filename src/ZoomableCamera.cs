@@ -76,8 +76,8 @@ public class ZoomableCamera : MonoBehaviour {
 
     }
 
-    public void SetTargetLevel(GameObject ctfc, float minFov) {
-        target = ctfc.transform;
+    public void SetTargetLevel(GameObject areaObject, float minFov) {
+        target = areaObject.transform;
         zoomOut = false;
         this.minFov = minFov;
         areaNameImage.SetActive(true);
@@ -110,10 +110,10 @@ public class ZoomableCamera : MonoBehaviour {
     }
 
     public void Zoom(float scale, Vector3 newPos) {
-        Vector3 z = new Vector3(newPos.x, newPos.y, mainCam.transform.position.z);
+        Vector3 zoomPosition = new Vector3(newPos.x, newPos.y, mainCam.transform.position.z);
         float nextFov = mainCam.fieldOfView + cameraScrollScale * scale;
         if (nextFov <= maxFov && nextFov >= minFov) {
-            mainCam.transform.position = z;
+            mainCam.transform.position = zoomPosition;
             mainCam.fieldOfView = nextFov;
         }
     }
@@ -150,8 +150,6 @@ public class ZoomableCamera : MonoBehaviour {
     }
 
     public void UnselectCurrentArea() {
-
-        int currentArea = GameManager.manager.GetCurrentAreaID();
 
         GameManager.manager.UnSelectCurrentArea();
         DisableButtons();
@@ -202,13 +200,13 @@ public class ZoomableCamera : MonoBehaviour {
             mainCam.transform.position = newPosition;
             m_LastTargetPosition = target.position;
 
-            float b = minFov;
+            float targetFov = minFov;
             if (zoomOut) {
-                b = maxFov;
+                targetFov = maxFov;
             }
 
-            float c = Mathf.Abs(mainCam.fieldOfView - b);
-            if (c < 2) {
+            float fovDistance = Mathf.Abs(mainCam.fieldOfView - targetFov);
+            if (fovDistance < 2) {
                 if (Mathf.Abs(mainCam.transform.position.x - target.position.x) < .2f) {
                     if (Mathf.Abs(mainCam.transform.position.y - target.position.y) < .2f) {
                         target = null;
@@ -228,13 +226,13 @@ public class ZoomableCamera : MonoBehaviour {
                     }
                 }
             }else if (!frameHandled) {
-                float p = 30;
+                float frameSwitchFovDistance = 30;
 
                 if (zoomOut) {
-                    p = 4f;                   
+                    frameSwitchFovDistance = 4f;                   
                 }
 
-                if (!frameHandled && c < p && c > 2) {
+                if (!frameHandled && fovDistance < frameSwitchFovDistance && fovDistance > 2) {
                         frame.SetActive(zoomOut);
                         frameHandled = true;
                 }
@@ -260,7 +258,6 @@ public class ZoomableCamera : MonoBehaviour {
     private void ProcessUnlockedAreas() {
 
         int currentFog = 0;
-        int currentArea = GameManager.manager.GetCurrentAreaID();
         for (int i = 0; i < colliderButtons.Length; i++) {
             if (i == 0 || db.GetInt("AREA_ENABLED_" + i) != 0) {
                 currentFog = i;
