@@ -1,4 +1,4 @@
-// Tests: issue 6, around the race: next, side and alternative levels, back to the map, pause, options, leaderboards,
+// Tests: around the race: next, side and alternative levels, back to the map, pause, options, leaderboards,
 // progress across runs and its reset.
 using System.Linq;
 using GooglePlayGames;

@@ -1,4 +1,4 @@
-// Tests: issue 5, the race: driving, powerups, the six special skills, hazards, restart, finish, secrets, tutorial.
+// Tests: the race: driving, powerups, the six special skills, hazards, restart, finish, secrets, tutorial.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Tests: issue 4, starting the game: title menu, world map, level info, vehicle choice, the race built from its map.
+// Tests: starting the game: title menu, world map, level info, vehicle choice, the race built from its map.
 using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
